@@ -88,7 +88,7 @@ public partial class MainController : MonoBehaviour
             time = 0;
             Archive archive = Archive.GetInstance();
 
-            archive.time.AddSeconds(1);
+            archive.time = archive.time.AddSeconds(1);
 
             for (int i = 0; i < archive.friends.Count; i++)
             {
@@ -447,6 +447,14 @@ public partial class MainController : MonoBehaviour
             ShowFriendTalkPanel(person);
         });
 
+        Button fightButton = ProfilePanel.transform.Find("Functions/FightButton").GetComponent<Button>();
+        fightButton.onClick.RemoveAllListeners();
+        fightButton.onClick.AddListener(delegate
+        {
+            ProfilePanel.SetActive(false);
+            Fight(person);
+        });
+
         // The input panel is hidden whenever a profile opens, so it never carries over from an
         // earlier chat.
         SendWordsFriendPanel.SetActive(false);
@@ -488,8 +496,16 @@ public partial class MainController : MonoBehaviour
             SendWordsFriendPanel.SetActive(true);
         });
 
+        DrawTalks(FriendTalkPanel.transform.Find("Talks/GeneralContent/Content"), person.talkList);
+    }
+
+    /// <summary>
+    /// Draws a chat's lines in talkContent, the speaker's face on the left and the player's lines
+    /// on the right; the friend chat and the group chat both draw through it.
+    /// </summary>
+    private void DrawTalks(Transform talkContent, List<Talk> talkList)
+    {
         //聊天消息，清空大框架内容物
-        Transform talkContent = FriendTalkPanel.transform.Find("Talks/GeneralContent/Content");
         // Children are removed from the last index down, so removing one does not shift the
         // indices still to visit.
         for (int i = talkContent.childCount - 1; i >= 0; i--)
@@ -500,32 +516,32 @@ public partial class MainController : MonoBehaviour
         float num = 0;
         // The list is walked from newest to oldest. Each call returns the running height, so every
         // older bubble stacks above the one before, and the newest message ends up lowest.
-        for (int i = person.talkList.Count - 1; i >= 0; i--)
+        for (int i = talkList.Count - 1; i >= 0; i--)
         {
-            if (person.talkList[i].person != null)
+            if (talkList[i].person != null)
             {
-                num = CreateOneFriendTalkLeft(person, person.talkList[i].str, num);
+                num = CreateOneFriendTalkLeft(talkContent, talkList[i].person, talkList[i].str, num);
             }
             else
             {
-                num = CreateOneFriendTalkRight(person.talkList[i].str, num);
+                num = CreateOneFriendTalkRight(talkContent, talkList[i].str, num);
             }
         }
 
         //信息过多，调整大框架的尺寸和位置
         if (num > 1500)
         {
-            RectTransform bigRec = FriendTalkPanel.transform.Find("Talks/GeneralContent/Content").GetComponent<RectTransform>();
+            RectTransform bigRec = talkContent.GetComponent<RectTransform>();
             bigRec.sizeDelta = new Vector2(1080, num + 100);
             bigRec.anchoredPosition = new Vector2(0, bigRec.sizeDelta.y / 2);
         }
     }
 
     //聊天信息框，生成消息框
-    private float CreateOneFriendTalkLeft(Person person, string str, float posiY)
+    private float CreateOneFriendTalkLeft(Transform talkContent, Person person, string str, float posiY)
     {
         //实例化出来
-        GameObject go = Instantiate(Constant.MessageFriendL, FriendTalkPanel.transform.Find("Talks/GeneralContent/Content"));
+        GameObject go = Instantiate(Constant.MessageFriendL, talkContent);
         GameObject photo = go.transform.Find("Bg/Photo").gameObject;
         ShowCertainFace(person.imgStr, photo, 130);
 
@@ -557,9 +573,9 @@ public partial class MainController : MonoBehaviour
         return f;
     }
 
-    private float CreateOneFriendTalkRight(string str, float posiY)
+    private float CreateOneFriendTalkRight(Transform talkContent, string str, float posiY)
     {
-        GameObject go = Instantiate(Constant.MessageFriendR, FriendTalkPanel.transform.Find("Talks/GeneralContent/Content"));
+        GameObject go = Instantiate(Constant.MessageFriendR, talkContent);
 
         //调整信息框
         RectTransform rec = go.transform.Find("Talk").GetComponent<RectTransform>();

@@ -127,15 +127,15 @@ public partial class MainController : MonoBehaviour
             if (weaponName.Length == 2) weaponName = "  " + weaponName;
             go.transform.Find("Name").GetComponent<Text>().text = weaponName;
             go.transform.Find("Desc/Text").GetComponent<Text>().text = archive.myWuQis[i].desc;
-            string powerDesc = (archive.myWuQis[i].kind == Constant.WeaponKind.ATT ? "+" : "-");
+            string powerDesc = (archive.myWuQis[i].kind == WuQiKind.攻击 ? "+" : "-");
             powerDesc += "<color=#0000CD>" + SimpNum(archive.myWuQis[i].number) + "</color>";
             // This assignment replaces the sign and number built in the two lines above.
-            powerDesc = archive.myWuQis[i].kind == Constant.WeaponKind.ATT ? "攻击力   " : "防御力   ";
+            powerDesc = archive.myWuQis[i].kind == WuQiKind.攻击 ? "攻击力   " : "防御力   ";
             // percent is a fraction stored as 0 to 1. Example: 0.15 is shown as 15.
             float percent = archive.myWuQis[i].percent * 100;
             if (percent > 0)
             {
-                powerDesc += (archive.myWuQis[i].kind == Constant.WeaponKind.ATT ? "<color=#0000CD>" + percent + "%</color>伤害增幅"
+                powerDesc += (archive.myWuQis[i].kind == WuQiKind.攻击 ? "<color=#0000CD>" + percent + "%</color>伤害增幅"
                     : "<color=#0000CD>" + percent + "%</color>伤害减免");
             }
             powerDesc += "\n需要<color=#0000CD>" + archive.myWuQis[i].needShenshi + "</color>神识";
@@ -464,6 +464,9 @@ public partial class MainController : MonoBehaviour
                     if (lc.sonList.Count == 0)
                     {
                         ShowDetailLocation(lc);
+                        // The event set at this place, if any, opens its dialog.
+                        Conversation con = Conversation.eventConList.Find(c => c.location == lc.name);
+                        if (con != null) ShowConversation(con.dialogList, 0);
                     }
                 }
             );

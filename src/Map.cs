@@ -1,0 +1,48 @@
+/// <summary>
+/// The world, a tree of places; each has 1 to 9 siblings, and the character starts at
+/// TopL.sonList[0].sonList[4].sonList[5].sonList[5].
+/// </summary>
+public static class Map
+{
+    public static Location TopL = new Location("天元界", 0, 0,
+        new Location("北辰大陆", -6000, 3000,
+            new Location("青州", -1600, 1200),
+            new Location("云州", 0, 1600),
+            new Location("幽州", 1600, 1200),
+            new Location("冀州", -1600, -400),
+            new Location("雍州", 0, -400,
+                new Location("苍梧山脉", -240, 240,
+                    new Location("苍梧山脉最外围区域", -60, 60),
+                    new Location("苍梧山脉次外围区域", 60, 60),
+                    new Location("苍梧山脉次中心区域", 0, 0),
+                    new Location("苍梧山脉中心区域", -60, -60),
+                    new Location("苍梧山脉核心区域", 60, -60)),
+                new Location("落木森林", 240, 240,
+                    new Location("落木森林北部", 0, 60),
+                    new Location("落木森林西部", -60, 0),
+                    new Location("落木森林东部", 60, 0),
+                    new Location("落木森林南部", 0, -60)),
+                new Location("镜湖", -240, 0,
+                    new Location("镜湖北部水域", 0, 60),
+                    new Location("镜湖西部水域", -60, 0),
+                    new Location("镜湖东部水域", 60, 0),
+                    new Location("镜湖南部水域", 0, -60)),
+                new Location("天剑宗", 240, 0),
+                new Location("临渊城", -240, -240),
+                new Location("云梦泽", 240, -240,
+                    new Location("云梦泽北部水域", -60, 60),
+                    new Location("云梦泽东部水域", 60, 60),
+                    new Location("青竹林", -60, 0),
+                    new Location("百花谷", 60, 0),
+                    new Location("落霞村", -60, -60),
+                    new Location("落霞镇", 0, -30),
+                    new Location("玄天宗", 60, -60)))),
+        new Location("南荒大陆", 6000, 3000,
+            new Location("炎州", 0, 0)),
+        new Location("混沌海域", 0, 0,
+            new Location("无尽洋", 0, 0)),
+        new Location("东极群岛", 6000, -3000,
+            new Location("蓬莱岛", 0, 0)),
+        new Location("乱魔海", -6000, -3000,
+            new Location("黑水泽", 0, 0)));
+}

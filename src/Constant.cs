@@ -52,15 +52,14 @@ public static class Constant
     public static GameObject TipPanel = Resources.Load<GameObject>("prefabs/TipPanel");
     public static GameObject TipPanelConfirm = Resources.Load<GameObject>("prefabs/TipPanelConfirm");
 
-    static string[] surnames = new string[] { "张", "王", "李", "赵", "陈", "林", "萧", "韩", "叶", "苏", "秦", "沈", "陆", "顾", "慕容", "上官" };
+    static string[] surnames = new string[] { "张", "王", "李", "赵", "陈", "林", "萧", "韩", "叶", "苏", "秦", "沈", "陆", "顾" };
     /// <summary>
     /// The characters of given names, by kind: 0 male, 1 female.
     /// </summary>
     static string[] nameChars = new string[] { "天云风龙凌轩浩然宇辰一舟羽逸尘锋", "雪月灵瑶婉清若兰诗语烟霞梦璃" };
 
     /// <summary>
-    /// A surname and given-name characters, length characters in all when the surname is one
-    /// character.
+    /// A surname and given-name characters, length characters in all.
     /// </summary>
     public static string GetRandomName(int kind, int length)
     {

@@ -25,6 +25,17 @@ static class Game
     public static Item CatalogueItem(string name) => Constant.AllItems.Find(i => i.name == name);
 
     /// <summary>
+    /// How many images the place's scene scattered.
+    /// </summary>
+    public static int SceneCopies(this Player p)
+    {
+        Transform scene = p.Node("Panels/PanelWorld/Detail/MapDetail(Clone)");
+        int n = 0;
+        for (int i = 0; i < scene.childCount; i++) if (scene.GetChild(i).name.EndsWith("(Clone)")) n++;
+        return n;
+    }
+
+    /// <summary>
     /// Goes from the start to the slot of the start's sibling and confirms.
     /// </summary>
     public static void TravelTo(this Player p, string slot)

@@ -24,6 +24,7 @@ public class JobTests
         Assert.Equal("衣服3-c", p.Text("StartPanel/Organs/Organ/Bg/Text"));
         p.Tap("StartPanel/RandomFaceButton");
         p.Tap("StartPanel/ChooseName/RandomNameButton");
+        Assert.InRange(p.Node("StartPanel/ChooseName/InputField").GetComponent<InputField>().text.Length, 2, 3);
         p.Tap("StartPanel/ChooseName/NameButtons/Button (7)");
         p.Tap("StartPanel/NextStepButton");
 
@@ -133,10 +134,7 @@ public class JobTests
         p.TravelTo("Button (1)");
         Assert.Contains("距离<color=#0000CD>108</color>里路", p.Text("Panels/PanelWorld/ConfirmGoToPanel/Text"));
         Assert.Equal("天元界-北辰大陆-雍州-云梦泽-云梦泽北部水域", p.Text("Panels/PanelWorld/LocationText"));
-        Transform scene = p.Node("Panels/PanelWorld/Detail/MapDetail(Clone)");
-        int fish = 0;
-        for (int i = 0; i < scene.childCount; i++) if (scene.GetChild(i).name.EndsWith("(Clone)")) fish++;
-        Assert.InRange(fish, 3, 6);
+        Assert.InRange(p.SceneCopies(), 3, 6);
         p.Tap("Panels/PanelWorld/UpperButton");
         p.Tap("Panels/PanelWorld/UpperButton");
         Assert.Equal("云梦泽", p.Text("Panels/PanelWorld/Map/Button (23)/Name"));

@@ -215,8 +215,8 @@ public class JobTests
         p.Tap("Panels/PanelAttributes/GongFa");
         Assert.True(p.Shown("Tops/GongFaPanel/Panel/NoGongFaPanel"));
         p.Tap("Tops/GongFaPanel/Panel/CloseButton");
-        archive.gongFa = Game.CatalogueItem("长春功").wuji;
-        archive.gongFa = Newtonsoft.Json.JsonConvert.DeserializeObject<Wuji>(Newtonsoft.Json.JsonConvert.SerializeObject(archive.gongFa));
+        archive.AddItems(Game.CatalogueItem("长春功"));
+        archive.gongFa = archive.itemList[0].wuji;
         p.Tap("Panels/PanelAttributes/GongFa");
         Assert.Equal("长春功", p.Text("Tops/GongFaPanel/Panel/Name"));
         Assert.StartsWith("当前第1层，共3层", p.Text("Tops/GongFaPanel/Panel/PowerDesc"));

@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
         // Copies a GameObject's subtree (or a component's GameObject) under parent, named "<name>(Clone)".

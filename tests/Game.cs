@@ -25,6 +25,18 @@ static class Game
     public static Item CatalogueItem(string name) => Constant.AllItems.Find(i => i.name == name);
 
     /// <summary>
+    /// Accepts the first friend request and opens that friend's chat from the profile.
+    /// </summary>
+    public static void OpenNewFriendChat(this Player p)
+    {
+        p.Tap("Panels/PanelContacts/GeneralContent/Content/NewFriend");
+        p.Tap("Tops/NewFriendPanel/GeneralContent/Content/Button/AcceptButton");
+        p.Tap("Tops/NewFriendPanel/CloseButton");
+        p.Tap("Panels/PanelContacts/GeneralContent/Content/Contacts/PanelFriend/Button");
+        p.Tap("Tops/ProfilePanel/Functions/SendMessageButton");
+    }
+
+    /// <summary>
     /// How many images the place's scene scattered.
     /// </summary>
     public static int SceneCopies(this Player p)

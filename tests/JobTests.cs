@@ -82,11 +82,7 @@ public class JobTests
     [Fact]
     public void FriendAnswersAPhrase()
     {
-        p.Tap(Contacts + "NewFriend");
-        p.Tap(Request + "/AcceptButton");
-        p.Tap("Tops/NewFriendPanel/CloseButton");
-        p.Tap(Contacts + "Contacts/PanelFriend/Button");
-        p.Tap("Tops/ProfilePanel/Functions/SendMessageButton");
+        p.OpenNewFriendChat();
         p.Tap("Tops/FriendTalkPanel/InputBox");
         p.Tap("Tops/SendWordsFriendPanel/Panel/WordsKindToggles/Toggle (1)");
         p.Tap("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind (1)/Button");

@@ -271,11 +271,7 @@ public class RuleTests
     [Fact]
     public void ReplyStaysUnreadWhenTheChatIsClosed()
     {
-        p.Tap("Panels/PanelContacts/GeneralContent/Content/NewFriend");
-        p.Tap("Tops/NewFriendPanel/GeneralContent/Content/Button/AcceptButton");
-        p.Tap("Tops/NewFriendPanel/CloseButton");
-        p.Tap("Panels/PanelContacts/GeneralContent/Content/Contacts/PanelFriend/Button");
-        p.Tap("Tops/ProfilePanel/Functions/SendMessageButton");
+        p.OpenNewFriendChat();
         p.Tap("Tops/FriendTalkPanel/InputBox");
         p.Tap("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind/Button");
         p.Tap("Tops/FriendTalkPanel/CloseButton");

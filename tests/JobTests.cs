@@ -118,8 +118,8 @@ public class JobTests
         Assert.Equal("大家好", archive.myGroups[0].talkList[9].str);
         p.Tap("Tops/GroupTalkPanel/MenuButton");
         p.Tap("Tops/GroupTalkPanel/MenuPanel/Functions/Buttons/Button");
-        p.Tap("Tops/GroupTalkPanel/MembersPanel/GeneralContent/Content/Person(Clone)");
-        Assert.Equal("张三", p.Text("Tops/ProfilePanel/Name"));
+        p.Tap("Tops/GroupTalkPanel/MembersPanel/GeneralContent/Content/Person(Clone) (1)");
+        Assert.Equal("李四", p.Text("Tops/ProfilePanel/Name"));
     }
 
     [Fact]

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,11 +15,12 @@ public class Player
     public GameObject root;
 
     /// <summary>
-    /// A fresh game, as a new start of the player: the engine and the archive start anew.
+    /// A fresh game, as a new start of the player: the engine and the archive start anew, and Random
+    /// is seeded with seed (the tests' fixed one unless given).
     /// </summary>
-    public static Player Load()
+    public static Player Load(int seed = PlayerLoop.Seed)
     {
-        PlayerLoop.Reset();
+        PlayerLoop.Reset(seed);
         typeof(Archive).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ContactAndroid.instance = null;
         ended = false;
@@ -70,6 +72,7 @@ public class Player
         {
             if (tops.GetChild(i).name != "Tips") tops.GetChild(i).gameObject.SetActive(false);
         }
+        root.transform.Find("Panels/PanelWorld/ConfirmGoToPanel").gameObject.SetActive(false);
         PlayerLoop.RunFrame();
         return player;
     }
@@ -92,21 +95,45 @@ public class Player
     }
 
     /// <summary>
-    /// The map's detail scene: the images it scatters, and the stele that a sect's ruin shows.
+    /// The map's detail scene: the images it scatters, each with a blank placeholder sprite (the art
+    /// is missing), and the stele that a sect's ruin shows.
     /// </summary>
     static GameObject MapDetail()
     {
         GameObject prefab = new GameObject("MapDetail");
-        Add(prefab, "Mountain", "Image", 5, typeof(Image));
-        Add(prefab, "Fish", "Image", 4, typeof(Image));
-        Add(prefab, "Tree", "Image", 5, typeof(Image));
+        foreach (string group in new[] { "Mountain", "Fish", "Tree" })
+        {
+            foreach (GameObject image in Add(prefab, group, "Image", group == "Fish" ? 4 : 5, typeof(Image)))
+                image.GetComponent<Image>().sprite = Resources.Load<Sprite>("MapDetail/" + group + "/" + image.name);
+        }
         prefab.transform.Find("StelePanel").gameObject.SetActive(false);
         return prefab;
     }
 
+    /// <summary>
+    /// The node at path. Clones all bear one name: a segment "X (n)" where no child has that name
+    /// is the (n+1)-th child named X.
+    /// </summary>
     public Transform Node(string path)
     {
-        return root.transform.Find(path);
+        Transform node = root.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Match copy = Regex.Match(part, @"^(.+) \((\d+)\)$");
+            int n = copy.Success ? int.Parse(copy.Groups[2].Value) : -1;
+            Transform next = null;
+            for (int i = 0; i < node.childCount; i++)
+            {
+                if (node.GetChild(i).name == part)
+                {
+                    next = node.GetChild(i);
+                    break;
+                }
+                if (copy.Success && node.GetChild(i).name == copy.Groups[1].Value && n-- == 0) next = node.GetChild(i);
+            }
+            node = next ?? node.Find(part);
+        }
+        return node;
     }
 
     /// <summary>
@@ -234,7 +261,7 @@ public class Player
 
     static void Main()
     {
-        Player player = Load();
+        Player player = Load(Environment.TickCount);
         string line;
         while (!ended && (line = Console.ReadLine()) != null)
         {

@@ -149,8 +149,8 @@ namespace UnityEngine
             tweens.RemoveAll(t => t.done);
         }
 
-        // A fresh start: no behaviours, coroutines, tweens, prefabs or Android statics; time 0; Random reseeded.
-        public static void Reset()
+        // A fresh start: no behaviours, coroutines, tweens, prefabs or Android statics; time 0; Random seeded with seed.
+        public static void Reset(int seed)
         {
             behaviours.Clear();
             coroutines.Clear();
@@ -158,7 +158,7 @@ namespace UnityEngine
             Resources.prefabs.Clear();
             AndroidJavaClass.statics.Clear();
             frame = 0;
-            Random.InitState(Seed);
+            Random.InitState(seed);
         }
     }
 }

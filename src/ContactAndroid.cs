@@ -12,7 +12,10 @@ public class ContactAndroid : MonoBehaviour
     private void Awake()
     {
         if (instance != null)
+        {
             Destroy(this);
+            return;
+        }
         instance = this;
         _ajc = new AndroidJavaClass("com.unity3d.chatgroup.MyActivity");
         activity = _ajc.GetStatic<AndroidJavaObject>("mActivity");

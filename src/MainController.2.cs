@@ -377,12 +377,12 @@ public partial class MainController : MonoBehaviour
             transform.Find("Tops/CultivatePanel/Panel/ConfirmPanel").gameObject.SetActive(true);
             // Only the first three inputs count, using 365-day years and 30-day months. For
             // example, 1 year, 2 months and 3 days gives 428 days.
-            cultivate_days = Convert.ToInt32(inputs[0].text) * 365 + Convert.ToInt32(inputs[1].text) * 30 + Convert.ToInt32(inputs[2].text);
+            cultivate_days = Convert.ToInt64(inputs[0].text) * 365 + Convert.ToInt64(inputs[1].text) * 30 + Convert.ToInt64(inputs[2].text);
             transform.Find("Tops/CultivatePanel/Panel/ConfirmPanel/Panel/TimeText").GetComponent<Text>().text =
                 inputs[0].text + "年" + inputs[1].text + "个月" + inputs[2].text + "日";
-            // The day total is still int arithmetic before it is multiplied by cultivateSpeed.
-            totalLingQi = (Convert.ToInt32(inputs[0].text) * 365 + Convert.ToInt32(inputs[1].text) * 30 +
-                          Convert.ToInt32(inputs[2].text)) * Archive.GetInstance().cultivateSpeed ;
+            // The day total is long arithmetic, so the years field's maximum does not overflow.
+            totalLingQi = (Convert.ToInt64(inputs[0].text) * 365 + Convert.ToInt64(inputs[1].text) * 30 +
+                          Convert.ToInt64(inputs[2].text)) * Archive.GetInstance().cultivateSpeed ;
             transform.Find("Tops/CultivatePanel/Panel/ConfirmPanel/Panel/NumText").GetComponent<Text>().text
                 = totalLingQi.ToString();
         });
@@ -411,7 +411,7 @@ public partial class MainController : MonoBehaviour
             // The spins add large angles with FastBeyond360, so the rings turn many full circles
             // over 20 seconds instead of taking the shortest path.
             Vector3 v1 = cyc.transform.localEulerAngles + new Vector3(900, 0, 900);
-            Vector3 v2 = cyc.transform.localEulerAngles + new Vector3(4000, 0, 9000);
+            Vector3 v2 = air.transform.localEulerAngles + new Vector3(4000, 0, 9000);
             cyc.DOLocalRotate(v1, 20f, RotateMode.FastBeyond360);
             air.DOLocalRotate(v2, 20f, RotateMode.FastBeyond360);
 

@@ -248,12 +248,12 @@ public partial class MainController : MonoBehaviour
     //判定突破结果
     private bool CalculateIfTupoSuccess()
     {
-        // The float roll is truncated to a whole number. The check uses <=, so a table value of 50
-        // succeeds on 0 through 50. The table entry is the one for the realm being entered,
+        // The float roll is truncated to a whole number. The check uses <, so a table value of 50
+        // succeeds on 0 through 49. The table entry is the one for the realm being entered,
         // fieldIndex + 1.
         int num = (int)Random.Range(0f, 100f);
         Archive archive = Archive.GetInstance();
-        if (num <= PersonConst.probabilityArr[archive.fieldIndex + 1])
+        if (num < PersonConst.probabilityArr[archive.fieldIndex + 1])
         {
             archive.fieldIndex++;
 

@@ -129,8 +129,7 @@ public partial class MainController : MonoBehaviour
             go.transform.Find("Desc/Text").GetComponent<Text>().text = archive.myWuQis[i].desc;
             string powerDesc = (archive.myWuQis[i].kind == WuQiKind.攻击 ? "+" : "-");
             powerDesc += "<color=#0000CD>" + SimpNum(archive.myWuQis[i].number) + "</color>";
-            // This assignment replaces the sign and number built in the two lines above.
-            powerDesc = archive.myWuQis[i].kind == WuQiKind.攻击 ? "攻击力   " : "防御力   ";
+            powerDesc += archive.myWuQis[i].kind == WuQiKind.攻击 ? "攻击力   " : "防御力   ";
             // percent is a fraction stored as 0 to 1. Example: 0.15 is shown as 15.
             float percent = archive.myWuQis[i].percent * 100;
             if (percent > 0)
@@ -291,14 +290,14 @@ public partial class MainController : MonoBehaviour
     public void UpdateTopTime(long hours)
     {
         Archive archive = Archive.GetInstance();
-        // Hours move the clock forward from the current archive time. Every label and the age
-        // below are derived from the new time, so it must be set first.
-        archive.time = archive.time.AddHours(hours);
+        // Hours move the clock forward from the current archive time, at most to the calendar's
+        // last hour. Every label and the age below are derived from the new time, so it must be
+        // set first.
+        archive.time = archive.time.AddHours(Math.Min(hours, (DateTime.MaxValue - archive.time).Ticks / TimeSpan.TicksPerHour));
         PanelWorld.transform.Find("Info/TimeArea/TimeText").GetComponent<Text>().text = "真武历" + archive.time.ToString("yyyy年M月d日HH时");
-        // Age counts the calendar years between the two dates, then adds this year's month/12,
-        // day/30 and hour/24 with no offset for the birth date. Example: born in year 10, now year
-        // 30, month 6, day 15, hour 12 gives 20 + 0.5 + 0.5 + 0.5 = 21.5.
-        float currAge = archive.time.Year - archive.bornTime.Year + archive.time.Month * 1f / 12 + archive.time.Day * 1f / 30 + archive.time.Hour * 1f / 24;
+        // Age is the time since the birth date in mean calendar years of 365.2425 days. Example:
+        // born 1076-01-01, now 1091-07-02 gives about 15.50.
+        float currAge = (float)((archive.time - archive.bornTime).TotalDays / 365.2425);
         PanelWorld.transform.Find("Info/TimeArea/TimeAgeText").GetComponent<Text>().text = "年龄：" + currAge.ToString("f2") + "岁";
         // The stored age is the fractional age truncated toward zero, so 21.99 is stored as 21.
         archive.age = (int)currAge;

@@ -349,8 +349,8 @@ public partial class MainController : MonoBehaviour
         return list[j - 1 < 0 ? 0 : j - 1];
     }
     /// <summary>
-    /// Returns lc first, then its fathers walking upward, nearest first. The walk stops at the
-    /// first location whose father is null, so that topmost location is not added.
+    /// Returns lc first, then its fathers walking upward, nearest first, up to the topmost
+    /// location, whose father is null.
     /// </summary>
     private List<Location> GetAncestorsOfLocation(Location lc)
     {
@@ -363,9 +363,7 @@ public partial class MainController : MonoBehaviour
         else
         {
             Location currLc = lc.father;
-            // The loop test reads currLc.father, so the location that ends the loop is not added
-            // to the list.
-            while (currLc.father!=null)
+            while (currLc!=null)
             {
                 list.Add(currLc);
                 currLc = currLc.father;

@@ -434,9 +434,9 @@ public partial class MainController : MonoBehaviour
                           // 动画播放的时间  
                           1);
         // Example: damage 100, attack bonus number 5 and percent 0.2, no reduction: 100 + 5 + 20 -
-        // 0 = 125. Each percentage part is truncated to an int separately, and the result can go
-        // negative when reductions exceed the damage.
-        return damage + porInt + (int)(damage * porFloat) - (int)(piaoInt + damage * piaoFloat);
+        // 0 = 125. Each percentage part is truncated to an int separately, and reductions that
+        // exceed the damage leave 0.
+        return Math.Max(0, damage + porInt + (int)(damage * porFloat) - (int)(piaoInt + damage * piaoFloat));
     }
     //敌方受到伤害显示
     private int ShowDamageTextEnemy(int damage)
@@ -536,7 +536,7 @@ public partial class MainController : MonoBehaviour
                           1);
         // Example: damage 25, enemy bonus 5 and 0.2, player defence 10 and 0: 25 + 5 + 5 - 10 =
         // 25.
-        return damage + piaoInt + (int)(damage * piaoFloat) - (int)(porInt + damage * porFloat);
+        return Math.Max(0, damage + piaoInt + (int)(damage * piaoFloat) - (int)(porInt + damage * porFloat));
     }
     //我方行动信息显示
     private void ShowRoleText(string str)
@@ -631,6 +631,8 @@ public partial class MainController : MonoBehaviour
             }
         }
         ConversationPanel.transform.Find("Panel").GetComponent<Button>().onClick.RemoveAllListeners();
+        // The last node's reward panel is hidden; only a node with rewards shows it again below.
+        ConversationPanel.transform.Find("Panel/RewardPanel").gameObject.SetActive(false);
         // Answer buttons and a click on the panel are mutually exclusive: the panel click only
         // advances a node that has no answers.
         if (list[n].senList == null || list[n].senList.Count == 0)

@@ -179,6 +179,13 @@ public class JobTests
         Assert.True(p.Shown("Panels/PanelAttributes/FieldBg/TupoButton"));
         Assert.Equal("突破几率：86", p.Text("Panels/PanelAttributes/FieldBg/TupoRateText"));
         Assert.Equal("真武历1092年1月6日00时", p.Text("Panels/PanelWorld/Info/TimeArea/TimeText"));
+        p.Tap("Panels/PanelAttributes/FieldBg/CultivateButton");
+        p.Type(Cultivate + "Border/NumArea/InputField", "6000000");
+        p.Tap(Cultivate + "Border/StartCultivateButton");
+        Assert.Equal("10950000000", p.Text(Cultivate + "ConfirmPanel/Panel/NumText"));
+        p.Tap(Cultivate + "ConfirmPanel/Panel/ConfirmButton");
+        Assert.Equal(2400, archive.lingQi);
+        Assert.Equal("真武历9999年12月31日23时", p.Text("Panels/PanelWorld/Info/TimeArea/TimeText"));
     }
 
     [Fact]
@@ -230,7 +237,7 @@ public class JobTests
         string row = "Tops/WuQiPanel/Panel/GeneralContent/Content/WuQi(Clone)";
         Assert.Equal("护心镜", p.Text(row + "/Name"));
         Assert.Equal("黄阶", p.Text(row + "/Level/Text"));
-        Assert.Equal("防御力   <color=#0000CD>10%</color>伤害减免\n需要<color=#0000CD>30</color>神识", p.Text(row + "/PowerDesc/Text"));
+        Assert.Equal("-<color=#0000CD>10</color>防御力   <color=#0000CD>10%</color>伤害减免\n需要<color=#0000CD>30</color>神识", p.Text(row + "/PowerDesc/Text"));
         p.Tap(row + "/Toggle");
         Assert.True(archive.myWuQis[0].onUse);
         archive.shenshi = 20;
@@ -329,5 +336,10 @@ public class JobTests
         DateTime before = archive.time;
         p.Send("", "Test");
         Assert.Equal(before.AddDays(30), archive.time);
+        for (int i = 1; i < 12; i++) p.Send("", "Test");
+        p.Tap("BottomToggles/Toggle (4)");
+        p.Tap("BottomToggles/Toggle (3)");
+        Assert.Equal("年龄：15.99岁", p.Text("Panels/PanelWorld/Info/TimeArea/TimeAgeText"));
+        Assert.Equal(15, archive.age);
     }
 }

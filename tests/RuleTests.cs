@@ -44,6 +44,8 @@ public class RuleTests
         // 25 less the player's 护心镜: 10 + 10%, truncated.
         Assert.Equal(13, p.Call("ShowDamageTextEnemy", 25));
         Assert.Equal("+12", p.Text(Fight + "Effects/DamageTextEnemy1/DamageTextEnemy4"));
+        // 5 less 10 + 10%: the reduction takes all, and no more.
+        Assert.Equal(0, p.Call("ShowDamageTextEnemy", 5));
     }
 
     [Fact]
@@ -307,5 +309,14 @@ public class RuleTests
         Assert.False(p.Shown("Tops/ConversationPanel/Panel/RewardPanel"));
         p.Tap("Tops/ConversationPanel/Panel");
         Assert.False(p.Shown("Tops/ConversationPanel"));
+
+        var gift = new List<Dialog>
+        {
+            new Dialog { str = "拾得灵石。", rewardList = { Game.CatalogueItem("下品灵石") } },
+            new Dialog { str = "收下吗？", senList = { new Sentence { answer = "收下" } } },
+        };
+        p.Call("ShowConversation", gift, 0);
+        p.Tap("Tops/ConversationPanel/Panel/RewardPanel/ConfirmButton");
+        Assert.False(p.Shown("Tops/ConversationPanel/Panel/RewardPanel"));
     }
 }

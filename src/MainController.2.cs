@@ -381,8 +381,7 @@ public partial class MainController : MonoBehaviour
             transform.Find("Tops/CultivatePanel/Panel/ConfirmPanel/Panel/TimeText").GetComponent<Text>().text =
                 inputs[0].text + "年" + inputs[1].text + "个月" + inputs[2].text + "日";
             // The day total is long arithmetic, so the years field's maximum does not overflow.
-            totalLingQi = (Convert.ToInt64(inputs[0].text) * 365 + Convert.ToInt64(inputs[1].text) * 30 +
-                          Convert.ToInt64(inputs[2].text)) * Archive.GetInstance().cultivateSpeed ;
+            totalLingQi = cultivate_days * Archive.GetInstance().cultivateSpeed ;
             transform.Find("Tops/CultivatePanel/Panel/ConfirmPanel/Panel/NumText").GetComponent<Text>().text
                 = totalLingQi.ToString();
         });

@@ -26,8 +26,8 @@ public partial class MainController : MonoBehaviour
         // colour follows isOn rather than the argument.
         BottomToggles[0].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[0].GetComponent<Image>().color = BottomToggles[0].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[0].transform.Find("Text").GetComponent<Text>().color = BottomToggles[0].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[0].GetComponent<Image>().color = BottomToggles[0].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[0].transform.Find("Text").GetComponent<Text>().color = BottomToggles[0].isOn ? Constant.MyBlue : Color.black;
             PanelMessages.transform.SetAsLastSibling();
             // The message list is rebuilt each time its tab is shown, so it reflects talks added
             // from the phrase buttons.
@@ -35,35 +35,35 @@ public partial class MainController : MonoBehaviour
         });
         BottomToggles[1].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[1].GetComponent<Image>().color = BottomToggles[1].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[1].transform.Find("Text").GetComponent<Text>().color = BottomToggles[1].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[1].GetComponent<Image>().color = BottomToggles[1].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[1].transform.Find("Text").GetComponent<Text>().color = BottomToggles[1].isOn ? Constant.MyBlue : Color.black;
             PanelContacts.transform.SetAsLastSibling();
         });
         BottomToggles[2].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[2].GetComponent<Image>().color = BottomToggles[2].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[2].transform.Find("Text").GetComponent<Text>().color = BottomToggles[2].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[2].GetComponent<Image>().color = BottomToggles[2].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[2].transform.Find("Text").GetComponent<Text>().color = BottomToggles[2].isOn ? Constant.MyBlue : Color.black;
             PanelMoments.transform.SetAsLastSibling();
         });
         BottomToggles[3].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[3].GetComponent<Image>().color = BottomToggles[3].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[3].transform.Find("Text").GetComponent<Text>().color = BottomToggles[3].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[3].GetComponent<Image>().color = BottomToggles[3].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[3].transform.Find("Text").GetComponent<Text>().color = BottomToggles[3].isOn ? Constant.MyBlue : Color.black;
             PanelWorld.transform.SetAsLastSibling();
             // Passing zero hours only redraws the top time display without advancing game time.
             UpdateTopTime(0);
         });
         BottomToggles[4].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[4].GetComponent<Image>().color = BottomToggles[4].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[4].transform.Find("Text").GetComponent<Text>().color = BottomToggles[4].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[4].GetComponent<Image>().color = BottomToggles[4].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[4].transform.Find("Text").GetComponent<Text>().color = BottomToggles[4].isOn ? Constant.MyBlue : Color.black;
             PanelAttributes.transform.SetAsLastSibling();
             RefreshAttributes();
         });
         BottomToggles[5].onValueChanged.AddListener((b) =>
         {
-            BottomToggles[5].GetComponent<Image>().color = BottomToggles[5].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
-            BottomToggles[5].transform.Find("Text").GetComponent<Text>().color = BottomToggles[5].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            BottomToggles[5].GetComponent<Image>().color = BottomToggles[5].isOn ? Constant.MyBlue : Color.black;
+            BottomToggles[5].transform.Find("Text").GetComponent<Text>().color = BottomToggles[5].isOn ? Constant.MyBlue : Color.black;
             PanelBag.transform.SetAsLastSibling();
             ShowItemsInBagByCondition();
         });
@@ -74,25 +74,25 @@ public partial class MainController : MonoBehaviour
         {
             transform.Find("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindToggles[0].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindToggles[0].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindToggles[0].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindToggles[1].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind (1)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindToggles[1].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindToggles[1].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindToggles[1].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindToggles[2].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind (2)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindToggles[2].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindToggles[2].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindToggles[2].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindToggles[3].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsFriendPanel/Panel/WordsKind/Kind (3)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindToggles[3].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindToggles[3].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindToggles[3].isOn ? Constant.MyBlue : Color.black;
         });
 
 
@@ -130,25 +130,25 @@ public partial class MainController : MonoBehaviour
         {
             transform.Find("Tops/SendWordsGroupPanel/Panel/WordsKind/Kind").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindGroupToggles[0].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindGroupToggles[0].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindGroupToggles[0].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindGroupToggles[1].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsGroupPanel/Panel/WordsKind/Kind (1)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindGroupToggles[1].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindGroupToggles[1].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindGroupToggles[1].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindGroupToggles[2].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsGroupPanel/Panel/WordsKind/Kind (2)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindGroupToggles[2].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindGroupToggles[2].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindGroupToggles[2].isOn ? Constant.MyBlue : Color.black;
         });
         WordsKindGroupToggles[3].onValueChanged.AddListener((b) =>
         {
             transform.Find("Tops/SendWordsGroupPanel/Panel/WordsKind/Kind (3)").SetAsLastSibling();//把这个Toggle拉到最前面
             Text text = WordsKindGroupToggles[3].transform.Find("Text").GetComponent<Text>();
-            text.color = WordsKindGroupToggles[3].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = WordsKindGroupToggles[3].isOn ? Constant.MyBlue : Color.black;
         });
 
         // Same rule as the friend phrases: Constant.wordGroupArr needs an entry for every group
@@ -200,21 +200,21 @@ public partial class MainController : MonoBehaviour
         {
             PanelFriend.transform.SetAsLastSibling();
             Text text = ContactKindToggles[0].transform.Find("Text").GetComponent<Text>();
-            text.color = ContactKindToggles[0].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = ContactKindToggles[0].isOn ? Constant.MyBlue : Color.black;
             ShowFriendsList();
         });
         ContactKindToggles[1].onValueChanged.AddListener((a) =>
         {
             PanelGroup.transform.SetAsLastSibling();
             Text text = ContactKindToggles[1].transform.Find("Text").GetComponent<Text>();
-            text.color = ContactKindToggles[1].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = ContactKindToggles[1].isOn ? Constant.MyBlue : Color.black;
             ShowGroupsList();
         });
         ContactKindToggles[2].onValueChanged.AddListener((a) =>
         {
             PanelDevice.transform.SetAsLastSibling();
             Text text = ContactKindToggles[2].transform.Find("Text").GetComponent<Text>();
-            text.color = ContactKindToggles[2].isOn ? new Color32(17, 84, 224, 255) : new Color32(0, 0, 0, 255);
+            text.color = ContactKindToggles[2].isOn ? Constant.MyBlue : Color.black;
         });
     }
 

@@ -28,7 +28,7 @@ public partial class MainController : MonoBehaviour
         else
         {
             Transform trans = transform.Find("Tops/GongFaPanel/Panel");
-            trans.transform.Find("NoGongFaPanel").gameObject.SetActive(false);
+            trans.Find("NoGongFaPanel").gameObject.SetActive(false);
             trans.Find("Border/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(archive.gongFa.imgUrl);
             trans.Find("Name").GetComponent<Text>().text = archive.gongFa.name;
             trans.Find("Desc/Text").GetComponent<Text>().text = archive.gongFa.desc;

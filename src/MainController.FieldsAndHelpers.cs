@@ -15,9 +15,7 @@ public partial class MainController : MonoBehaviour
     {
         set
         {
-            var image = DamageTextRole3.color;
-            image = value;
-            DamageTextRole3.color = image;
+            DamageTextRole3.color = value;
         }
         get => DamageTextRole3.color;
     }
@@ -32,9 +30,7 @@ public partial class MainController : MonoBehaviour
     {
         set
         {
-            var image = DamageTextRole1.color;
-            image = value;
-            DamageTextRole1.color = image;
+            DamageTextRole1.color = value;
         }
         get => DamageTextRole1.color;
     }
@@ -42,9 +38,7 @@ public partial class MainController : MonoBehaviour
     { 
         set 
         {
-            var image = DamageTextRole2.color;
-            image = value;
-            DamageTextRole2.color = image;
+            DamageTextRole2.color = value;
         }
         get => DamageTextRole2.color;
     }
@@ -60,9 +54,7 @@ public partial class MainController : MonoBehaviour
     {
         set
         {
-            var image = DamageTextEnemy1.color;
-            image = value;
-            DamageTextEnemy1.color = image;
+            DamageTextEnemy1.color = value;
         }
         get => DamageTextEnemy1.color;
     }
@@ -70,9 +62,7 @@ public partial class MainController : MonoBehaviour
     {
         set
         {
-            var image = DamageTextEnemy2.color;
-            image = value;
-            DamageTextEnemy2.color = image;
+            DamageTextEnemy2.color = value;
         }
         get => DamageTextEnemy2.color;
     }
@@ -80,9 +70,7 @@ public partial class MainController : MonoBehaviour
     {
         set
         {
-            var image = DamageTextEnemy3.color;
-            image = value;
-            DamageTextEnemy3.color = image;
+            DamageTextEnemy3.color = value;
         }
         get => DamageTextEnemy3.color;
     }
@@ -116,7 +104,6 @@ public partial class MainController : MonoBehaviour
     /// </summary>
     String GetRandomId()
     {
-        Archive at = Archive.GetInstance();
         String id = UnityEngine.Random.Range(100000000, 999999999).ToString();
         int i = 0;
         while (GetPersonById(id) != null && i < 9999)//队友
@@ -132,7 +119,6 @@ public partial class MainController : MonoBehaviour
     /// </summary>
     String GetRandomNo()
     {
-        Archive at = Archive.GetInstance();
         String no = UnityEngine.Random.Range(10000000, 99999999).ToString();
         int i = 0;
         while (GetGroupById(no) != null && i < 9999)

@@ -17,7 +17,7 @@ public partial class MainController : MonoBehaviour
         Archive archive = Archive.GetInstance();
         // The punch has a zero vector, so it moves nothing; it only serves as a 0.5 s delay before
         // the skill name, damage numbers and enemy hit are shown.
-        Tweener tweener = WuJiTextRole.transform.DOPunchPosition(new Vector3(0f,0f,0f), 0.5f, 10,1).OnComplete(() =>
+        WuJiTextRole.transform.DOPunchPosition(new Vector3(0f,0f,0f), 0.5f, 10,1).OnComplete(() =>
         {
             WuJiTextRole.gameObject.SetActive(true);
             WuJiTextRole.text = wuji.name;
@@ -27,7 +27,7 @@ public partial class MainController : MonoBehaviour
             // damage.
             damage = ShowDamageTextRole(damage);
             WuJiTextRole.transform.DOPunchPosition(new Vector3(40f, 20f, 0f), 1f, 10, 1);
-            Tweener tweener1 = ImageEnemy.transform.DOPunchPosition(new Vector3(15f, 0f, 0f), 1f, 10, 1).OnComplete(() =>
+            ImageEnemy.transform.DOPunchPosition(new Vector3(15f, 0f, 0f), 1f, 10, 1).OnComplete(() =>
             {
                 WuJiTextRole.gameObject.SetActive(false);
                 //扣除敌方护盾或者体魄
@@ -77,14 +77,13 @@ public partial class MainController : MonoBehaviour
         GeneralE.transform.localPosition = new Vector3(220, 500, 0);
         // The enemy's normal attack has a fixed base of 25 before weapon adjustments.
         int damage = 25;
-        Tweener tweener =
-           DG.Tweening.ShortcutExtensions.DOLocalMoveX(GeneralE.transform, -posiPuGongEnemy, 0.5f).OnComplete(() =>
+        GeneralE.transform.DOLocalMoveX(-posiPuGongEnemy, 0.5f).OnComplete(() =>
            {
                // The effect is moved far off screen instead of deactivated, so it is hidden until
                // the next round resets it.
                GeneralE.transform.localPosition = new Vector3(-3000, 500, 0);
                damage = ShowDamageTextEnemy(damage);
-               Tweener tweener1 = ImageRole.transform.DOPunchPosition(new Vector3(-15f, 0f, 0f), 1f, 10, 1).OnComplete(() =>
+               ImageRole.transform.DOPunchPosition(new Vector3(-15f, 0f, 0f), 1f, 10, 1).OnComplete(() =>
                {
                    string dText = "";
                    if (archive.hudun > 0)
@@ -501,8 +500,7 @@ public partial class MainController : MonoBehaviour
         }
 
 
-        Tweener tweener =
-             DamageTextEnemy1.transform.DOLocalMoveY(610f, 1f)
+        DamageTextEnemy1.transform.DOLocalMoveY(610f, 1f)
                                      .OnComplete(() =>
                                      {
 
@@ -604,7 +602,6 @@ public partial class MainController : MonoBehaviour
     //对话框
     private void ShowConversation(List<Dialog> list, int n)
     {
-        Archive archive = Archive.GetInstance();
         ConversationPanel.SetActive(true);
         //载入头像和角色名
         LoadRoleImgAndName(list, n);
@@ -770,8 +767,7 @@ public partial class MainController : MonoBehaviour
         }
         // Each tip rises 40 units over the given duration and then destroys itself, so tips do not
         // pile up under the Tips parent.
-        Tweener tweener =
-              DG.Tweening.ShortcutExtensions.DOLocalMoveY(TipObj.transform, TipObj.transform.localPosition.y + 40f, duration)
+        TipObj.transform.DOLocalMoveY(TipObj.transform.localPosition.y + 40f, duration)
                                       .OnComplete(() =>
                                       {
                                           Destroy(TipObj);

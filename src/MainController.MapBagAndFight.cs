@@ -375,7 +375,6 @@ public partial class MainController : MonoBehaviour
 
     void ShowItemsInBagByCondition()
     {
-        Archive archive = Archive.GetInstance();
         ItemChooseMark.SetActive(false);
         List<Item> currList = GetItemsByCondition(bagKind, bagLevel);
         for (int lp = 0; lp < BagGridButtons.Length; lp++)
@@ -418,7 +417,7 @@ public partial class MainController : MonoBehaviour
                 // Listeners are cleared first because the grid buttons are reused on every
                 // refresh, and stale handlers would otherwise stack up.
                 BagGridButtons[lp].onClick.RemoveAllListeners();
-                BagGridButtons[lp].onClick.AddListener((() =>
+                BagGridButtons[lp].onClick.AddListener(() =>
                 {
                     chosenItem = currList[temp];
                     ItemChooseMark.SetActive(true);
@@ -428,7 +427,7 @@ public partial class MainController : MonoBehaviour
                     // the panel at 150, and higher ones put it at -400.
                     y = y < 380f ? 150f : -400f;
                     ShowItemDescPanel(y);
-                }));
+                });
             }
             else
             {
@@ -448,10 +447,10 @@ public partial class MainController : MonoBehaviour
         // The backdrop button closes the panel. Its handler is reset on each show so that only one
         // close handler stays attached.
         ItemDescPanel.transform.Find("Bg").GetComponent<Button>().onClick.RemoveAllListeners();
-        ItemDescPanel.transform.Find("Bg").GetComponent<Button>().onClick.AddListener((() =>
+        ItemDescPanel.transform.Find("Bg").GetComponent<Button>().onClick.AddListener(() =>
         {
             ItemDescPanel.SetActive(false);
-        }));
+        });
         trans.Find("ImageBg").GetComponent<Image>().color =
             Constant.LevelColors[chosenItem.level]; 
         trans.Find("ImageBg/Image").GetComponent<Image>().sprite =
@@ -510,11 +509,11 @@ public partial class MainController : MonoBehaviour
         {
             gfButton.gameObject.SetActive(true);
             gfButton.onClick.RemoveAllListeners();
-            gfButton.onClick.AddListener((() =>
+            gfButton.onClick.AddListener(() =>
             {
                 archive.gongFa = chosenItem.wuji;
                 gfButton.gameObject.SetActive(false);
-            }));
+            });
         }
         else
         {
@@ -556,7 +555,7 @@ public partial class MainController : MonoBehaviour
             if (level>-1)
             {
                 for (int lp = 0; lp < archive.itemList.Count; lp++) 
-                    if ((int)archive.itemList[lp].level==level)
+                    if (archive.itemList[lp].level==level)
                     {
                         result.Add(archive.itemList[lp]);
                     }
@@ -614,9 +613,9 @@ public partial class MainController : MonoBehaviour
             PersonConst.RaceColors[(int) enemy.race];
         FightPanel.transform.Find("TopInfo/Enemy/Race/Text").GetComponent<Text>().text = enemy.race.ToString();
         FightPanel.transform.Find("TopInfo/Enemy/Field").GetComponent<Image>().color =
-            PersonConst.fieldColors[(int) enemy.field/4];
+            PersonConst.fieldColors[enemy.field/4];
         FightPanel.transform.Find("TopInfo/Enemy/Field/Text").GetComponent<Text>().text =
-            PersonConst.fieldTextArr[(int) enemy.field];
+            PersonConst.fieldTextArr[enemy.field];
         HudunSliderE.value = 100f;
         TipoSliderE.value = 100f;
         //护盾与体魄
@@ -643,12 +642,12 @@ public partial class MainController : MonoBehaviour
         //武技展示
         WuJiArea.SetActive(true);
         WujiButtons[0].onClick.RemoveAllListeners();
-        WujiButtons[0].onClick.AddListener((() =>
+        WujiButtons[0].onClick.AddListener(() =>
         {
             WuJiArea.SetActive(false);
             // Basic attack damage is lingQi / 100, truncated. For example, 1234 gives 12.
             CalculatePuGongDamageRole((int)(archive.lingQi / 100));
-        }));
+        });
         List<Wuji> wjList = GetOnUseWujiList();
         // Button 0 is always the basic attack. Buttons 1 and up map to skills in use at i - 1, and
         // extra buttons are hidden.
@@ -664,7 +663,7 @@ public partial class MainController : MonoBehaviour
                 // The slot index is copied so each handler uses its own skill.
                 int index = i;
                 WujiButtons[i].onClick.RemoveAllListeners();
-                WujiButtons[i].onClick.AddListener((() =>
+                WujiButtons[i].onClick.AddListener(() =>
                 {
                     WuJiArea.SetActive(false);
                     // Damage is the skill's power at its current layer, so currLayer must be a
@@ -672,7 +671,7 @@ public partial class MainController : MonoBehaviour
                     CalculateWuJiDamageRole(wjList[index-1].powers[wjList[index-1].currLayer],wjList[index-1]);
                     // Using a skill starts its cooldown at coolRound + 1.
                     wjList[index-1].currRound = wjList[index-1].coolRound + 1;
-                }));
+                });
             }
             else
             {
@@ -682,10 +681,10 @@ public partial class MainController : MonoBehaviour
         //切换武器
         Button openWuQiButton = FightPanel.transform.Find("WuJiArea/OpenWuQiButton").GetComponent<Button>();
         openWuQiButton.onClick.RemoveAllListeners();
-        openWuQiButton.onClick.AddListener((() =>
+        openWuQiButton.onClick.AddListener(() =>
         {
             OpenWuQiArea();
-        }));
+        });
     }
 
     //角色发起普攻
@@ -696,7 +695,7 @@ public partial class MainController : MonoBehaviour
         // screen at x = 3000 to hide it.
         GeneralR.transform.localPosition = new Vector3(-220f, 500f, 0f);
         Tweener generalMove = GeneralR.transform.DOLocalMoveX(posiPuGongRole, 0.5f);
-        generalMove.OnComplete((() =>
+        generalMove.OnComplete(() =>
         {
             GeneralR.transform.localPosition = new Vector3(3000f, 500f, 0f);
             // ShowDamageTextRole returns the damage that is then applied, replacing the incoming
@@ -704,7 +703,7 @@ public partial class MainController : MonoBehaviour
             damage = ShowDamageTextRole(damage);
             //判断敌方受到击打时的反应
             Tweener move = ImageEnemy.transform.DOPunchPosition(new Vector3(15f, 0f), 1f, 10, 1f);
-            move.OnComplete((() =>
+            move.OnComplete(() =>
             {
                 string str = "";
                 // Damage first drains the shield and stops there; any excess does not spill into
@@ -735,9 +734,9 @@ public partial class MainController : MonoBehaviour
                 // The enemy's turn starts only after the hit animation finishes and the values are
                 // updated.
                 EnemyRound();
-            }));
+            });
             
-        }));
+        });
     }
 
     

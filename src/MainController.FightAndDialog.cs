@@ -121,26 +121,26 @@ public partial class MainController : MonoBehaviour
     //回合结束时，我的武技冷却计算
     private void CalculateWuJiCoolDownRound()
     {
-        List<Wuji> w = GetOnUseWujiList();
+        List<Wuji> wjList = GetOnUseWujiList();
 
         for (int i = 1; i < WujiButtons.Length; i++)
         {
-            if (w.Count > i - 1)
+            if (wjList.Count > i - 1)
             {
                 WujiButtons[i].gameObject.SetActive(true);
                 // Each full round lowers the cooldown by one and clamps it at zero; a skill at
                 // zero shows no cooldown overlay.
-                w[i - 1].currRound--;
-                if (w[i - 1].currRound < 0)
-                    w[i - 1].currRound = 0;
-                if (w[i - 1].currRound == 0)
+                wjList[i - 1].currRound--;
+                if (wjList[i - 1].currRound < 0)
+                    wjList[i - 1].currRound = 0;
+                if (wjList[i - 1].currRound == 0)
                 {
                     WujiButtons[i].transform.Find("Cool").gameObject.SetActive(false);
                 }
                 else
                 {
                     WujiButtons[i].transform.Find("Cool").gameObject.SetActive(true);
-                    WujiButtons[i].transform.Find("Cool/Text").GetComponent<Text>().text = "<color=#0000CD>" + w[i - 1].currRound + "</color>回合\n后可用";
+                    WujiButtons[i].transform.Find("Cool/Text").GetComponent<Text>().text = "<color=#0000CD>" + wjList[i - 1].currRound + "</color>回合\n后可用";
                 }
             }
             else
@@ -339,10 +339,10 @@ public partial class MainController : MonoBehaviour
     {
         Archive archive = Archive.GetInstance();
         List<WuQi> wqList = GetOnUseWuQiList();
-        int porInt = 0;
-        float porFloat = 0;
-        int piaoInt = 0;
-        float piaoFloat = 0;
+        int roleNumber = 0;
+        float rolePercent = 0;
+        int enemyNumber = 0;
+        float enemyPercent = 0;
         // Only the first eight usable weapons are counted, matching the fixed loop bound.
         for (int i = 0; i < 8; i++)
         {
@@ -350,15 +350,15 @@ public partial class MainController : MonoBehaviour
             {
                 if (wqList[i].onFight && wqList[i].kind == WuQiKind.攻击)
                 {
-                    porInt += wqList[i].number;
-                    porFloat += wqList[i].percent;
+                    roleNumber += wqList[i].number;
+                    rolePercent += wqList[i].percent;
                 }
             }
         }
         for (int i = 0; i < archive.enemy.dWuQiList.Count; i++)
         {
-            piaoInt += archive.enemy.dWuQiList[i].number;
-            piaoFloat += archive.enemy.dWuQiList[i].percent;
+            enemyNumber += archive.enemy.dWuQiList[i].number;
+            enemyPercent += archive.enemy.dWuQiList[i].percent;
 
         }
         DamageTextRole1.gameObject.SetActive(true);
@@ -368,25 +368,25 @@ public partial class MainController : MonoBehaviour
         DamageTextRole3.color = new Color32(0, 54, 221, 255);
         DamageTextRole4.color = new Color32(0, 202, 6, 255);
         DamageTextRole1.text = "-" + damage;
-        if (porInt == 0)
+        if (roleNumber == 0)
         {
             DamageTextRole2.gameObject.SetActive(false);
         }
         else
         {
             DamageTextRole2.gameObject.SetActive(true);
-            DamageTextRole2.text = "-" + porInt;
+            DamageTextRole2.text = "-" + roleNumber;
         }
-        if (porFloat == 0)
+        if (rolePercent == 0)
         {
             DamageTextRole3.gameObject.SetActive(false);
         }
         else
         {
             DamageTextRole3.gameObject.SetActive(true);
-            DamageTextRole3.text = "-" + (int)(damage * porFloat);
+            DamageTextRole3.text = "-" + (int)(damage * rolePercent);
         }
-        if (piaoInt == 0 && piaoFloat == 0)
+        if (enemyNumber == 0 && enemyPercent == 0)
         {
             DamageTextRole4.gameObject.SetActive(false);
         }
@@ -395,7 +395,7 @@ public partial class MainController : MonoBehaviour
             DamageTextRole4.gameObject.SetActive(true);
             // Example: damage 100, enemy reduction number 10 and percent 0.1 gives +20, taken off
             // the result below.
-            DamageTextRole4.text = "+" + (int)(piaoInt + damage * piaoFloat);
+            DamageTextRole4.text = "+" + (int)(enemyNumber + damage * enemyPercent);
         }
 
         Tweener tweener =
@@ -435,22 +435,22 @@ public partial class MainController : MonoBehaviour
         // Example: damage 100, attack bonus number 5 and percent 0.2, no reduction: 100 + 5 + 20 -
         // 0 = 125. Each percentage part is truncated to an int separately, and reductions that
         // exceed the damage leave 0.
-        return Math.Max(0, damage + porInt + (int)(damage * porFloat) - (int)(piaoInt + damage * piaoFloat));
+        return Math.Max(0, damage + roleNumber + (int)(damage * rolePercent) - (int)(enemyNumber + damage * enemyPercent));
     }
     //敌方受到伤害显示
     private int ShowDamageTextEnemy(int damage)
     {
         Archive archive = Archive.GetInstance();
         List<WuQi> wqList = GetOnUseWuQiList();
-        int porInt = 0;
-        float porFloat = 0;
-        int piaoInt = 0;
-        float piaoFloat = 0;
+        int roleNumber = 0;
+        float rolePercent = 0;
+        int enemyNumber = 0;
+        float enemyPercent = 0;
         
         for (int i = 0; i < archive.enemy.aWuQiList.Count; i++)
         {
-            piaoInt += archive.enemy.aWuQiList[i].number;
-            piaoFloat += archive.enemy.aWuQiList[i].percent;
+            enemyNumber += archive.enemy.aWuQiList[i].number;
+            enemyPercent += archive.enemy.aWuQiList[i].percent;
         }       
         for (int i = 0; i < 8; i++)
         {
@@ -458,8 +458,8 @@ public partial class MainController : MonoBehaviour
             {
                 if (wqList[i].onFight && wqList[i].kind == WuQiKind.防御)
                 {
-                    porInt += wqList[i].number;
-                    porFloat += wqList[i].percent;
+                    roleNumber += wqList[i].number;
+                    rolePercent += wqList[i].percent;
 
                 }
             }
@@ -471,32 +471,32 @@ public partial class MainController : MonoBehaviour
         DamageTextEnemy3.color = new Color32(221, 18, 0, 255);
         DamageTextEnemy4.color = new Color32(0, 202, 6, 255);
         DamageTextEnemy1.text = "-" + damage;
-        if (piaoInt == 0)
+        if (enemyNumber == 0)
         {
             DamageTextEnemy2.gameObject.SetActive(false);
         }
         else
         {
             DamageTextEnemy2.gameObject.SetActive(true);
-            DamageTextEnemy2.text = "-" + piaoInt;
+            DamageTextEnemy2.text = "-" + enemyNumber;
         }
-        if (piaoFloat == 0)
+        if (enemyPercent == 0)
         {
             DamageTextEnemy3.gameObject.SetActive(false);
         }
         else
         {
             DamageTextEnemy3.gameObject.SetActive(true);
-            DamageTextEnemy3.text = "-" + (int)(damage * piaoFloat);
+            DamageTextEnemy3.text = "-" + (int)(damage * enemyPercent);
         }
-        if (porInt == 0 && porFloat == 0)
+        if (roleNumber == 0 && rolePercent == 0)
         {
             DamageTextEnemy4.gameObject.SetActive(false);
         }
         else
         {
             DamageTextEnemy4.gameObject.SetActive(true);
-            DamageTextEnemy4.text = "+" + (int)(porInt + damage * porFloat);
+            DamageTextEnemy4.text = "+" + (int)(roleNumber + damage * rolePercent);
         }
 
 
@@ -534,7 +534,7 @@ public partial class MainController : MonoBehaviour
                           1);
         // Example: damage 25, enemy bonus 5 and 0.2, player defence 10 and 0: 25 + 5 + 5 - 10 =
         // 25.
-        return Math.Max(0, damage + piaoInt + (int)(damage * piaoFloat) - (int)(porInt + damage * porFloat));
+        return Math.Max(0, damage + enemyNumber + (int)(damage * enemyPercent) - (int)(roleNumber + damage * rolePercent));
     }
     //我方行动信息显示
     private void ShowRoleText(string str)

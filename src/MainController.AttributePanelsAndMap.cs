@@ -312,12 +312,12 @@ public partial class MainController : MonoBehaviour
         DestiMarker.SetActive(false);
         // The buttons show the siblings of loca (its father's children), not loca's own children,
         // so loca must have a father.
-        List<Location> cousins = loca.father.sonList;
+        List<Location> siblings = loca.father.sonList;
         List<int> rankList = new List<int>();
         // Each sibling count from 1 to 9 has fixed slots in the LocationButtons grid, and the
-        // index order lines up with the cousins order. Any other count leaves rankList empty and
+        // index order lines up with the siblings order. Any other count leaves rankList empty and
         // every button disabled.
-        switch (cousins.Count)
+        switch (siblings.Count)
         {
             case 1: rankList = new List<int>() { 12}; break;
             case 2: rankList = new List<int>() { 6, 18 }; break;
@@ -342,9 +342,9 @@ public partial class MainController : MonoBehaviour
             else
             {
                 LocationButtons[i].interactable = true;
-                LocationButtons[i].transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(GetLocationImgUrl(cousins[rank].name));
-                LocationButtons[i].transform.Find("Name").GetComponent<Text>().text = cousins[rank].name;
-                if (ifItsAncestor(cousins[rank], archive.currLocation))
+                LocationButtons[i].transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(GetLocationImgUrl(siblings[rank].name));
+                LocationButtons[i].transform.Find("Name").GetComponent<Text>().text = siblings[rank].name;
+                if (ifItsAncestor(siblings[rank], archive.currLocation))
                 {
                     CurrMarker.SetActive(true);
                     Vector3 vec = LocationButtons[i].transform.position;
@@ -363,41 +363,41 @@ public partial class MainController : MonoBehaviour
                     {
                         // A place with children is opened one level deeper when the player is
                         // inside it. Otherwise it is chosen as a travel target.
-                        if (cousins[rank].sonList.Count > 0)
+                        if (siblings[rank].sonList.Count > 0)
                         {
-                            if (cousins[rank] == archive.currLocation)
+                            if (siblings[rank] == archive.currLocation)
                             {
                                 // When the player stands on the place itself, the first child is
                                 // shown.
-                                ShowOneLocation(cousins[rank].sonList[0]);
-                                Archive.GetInstance().screenLocation = cousins[rank].sonList[0];
+                                ShowOneLocation(siblings[rank].sonList[0]);
+                                Archive.GetInstance().screenLocation = siblings[rank].sonList[0];
                             }
-                            else if (ifItsAncestor(cousins[rank], archive.currLocation))
+                            else if (ifItsAncestor(siblings[rank], archive.currLocation))
                             {
                                 // When the player is somewhere below this place, the map shows the
                                 // child on the path down to the player.
-                                Location son = GetSonOfThisLine(cousins[rank], archive.currLocation);
+                                Location son = GetSonOfThisLine(siblings[rank], archive.currLocation);
                                 ShowOneLocation(son);
                                 Archive.GetInstance().screenLocation = son;
                             }
                             else
                             {
-                                PrepareGotoDestination(cousins[rank], k);
+                                PrepareGotoDestination(siblings[rank], k);
                             }
                         }                            
                         else
                         {
-                            if (cousins[rank] == archive.currLocation)
+                            if (siblings[rank] == archive.currLocation)
                             {
                                 // The cached detail view is reused only if it was built for this
                                 // same leaf location and still exists.
-                                if (lastDetailLocation == cousins[rank] && MapDetail != null)
+                                if (lastDetailLocation == siblings[rank] && MapDetail != null)
                                 {
                                     MapDetail.SetActive(true);                                    
                                 }
                                 else
                                 {
-                                    ShowDetailLocation(cousins[rank]);
+                                    ShowDetailLocation(siblings[rank]);
                                 }
                                 DestiMarker.SetActive(false);
                                 ConfirmGoToPanel.SetActive(false);
@@ -407,7 +407,7 @@ public partial class MainController : MonoBehaviour
                             }
                             else
                             {
-                                PrepareGotoDestination(cousins[rank], k);
+                                PrepareGotoDestination(siblings[rank], k);
                             }
                         }
                         UpperButton.gameObject.SetActive(true);

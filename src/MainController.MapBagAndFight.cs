@@ -33,8 +33,8 @@ public partial class MainController : MonoBehaviour
         Image[] imgFish = MapDetail.transform.Find("Fish").GetComponentsInChildren<Image>();
         Image[] imgTrees = MapDetail.transform.Find("Tree").GetComponentsInChildren<Image>();
         // Reads the last character of the name, so the name must not be empty.
-        string lastName = lc.name[lc.name.Length - 1].ToString();
-        HashSet<string> seleNames = new HashSet<string>() {"山", "门", "派", "宗", "谷", "教", "盟", "寺"};
+        string lastChar = lc.name[lc.name.Length - 1].ToString();
+        HashSet<string> sectEndings = new HashSet<string>() {"山", "门", "派", "宗", "谷", "教", "盟", "寺"};
         // Name checks run in order, and the first match wins. "山脉" is tested before the
         // single-character suffix check, so a range is never drawn as a sect ruin.
         if (lc.name.Contains("山脉"))
@@ -120,7 +120,7 @@ public partial class MainController : MonoBehaviour
                 CreateNumOfImgs(MapDetail.transform, imgTrees[treeIndex[2]], 8, 8, DrawArea.全图);
             }
         }
-        else if(seleNames.Contains(lastName))
+        else if(sectEndings.Contains(lastChar))
         {
             MapDetail.transform.Find("StelePanel").gameObject.SetActive(true);
             MapDetail.transform.Find("StelePanel/Name").GetComponent<Text>().text = lc.name + "旧址";
@@ -231,11 +231,11 @@ public partial class MainController : MonoBehaviour
             case "神兽山":
                 return "location/建筑5";
         }
-        string lastName = "";
+        string lastChar = "";
         // Null and empty names skip the suffix switch, but the IndexOf checks below still read
         // name.
-        if (name != null && name.Length > 0) lastName = name[name.Length - 1].ToString();
-        switch (lastName)
+        if (name != null && name.Length > 0) lastChar = name[name.Length - 1].ToString();
+        switch (lastChar)
         {
             case "州": return "location/地形2";
             case "山": return "location/山";

@@ -56,14 +56,14 @@ public partial class MainController : MonoBehaviour
         talkList.Add(Talk.CreateTalk(null, "下个月就是宗门大比了", Archive.GetInstance().time, true));
 
         //群聊信息
-        Group tg1 = new Group();
-        tg1.id = GetRandomNo();
-        tg1.name = "新手一群";
-        tg1.imgStr = "headPhoto/g_22";
-        tg1.personList = personList;
-        tg1.talkList = talkList;
+        Group group = new Group();
+        group.id = GetRandomNo();
+        group.name = "新手一群";
+        group.imgStr = "headPhoto/g_22";
+        group.personList = personList;
+        group.talkList = talkList;
 
-        data.myGroups.Add(tg1);
+        data.myGroups.Add(group);
 
         data.friendRequests.Add(Person.CreatePerson(GetRandomId(), RandomFaceStr(), "张三", "小旋风", 26, 2, Race.龙族, "日日精进").RequestInfo("Hello", FriendSource.精确查找));
         data.friendRequests.Add(Person.CreatePerson(GetRandomId(), RandomFaceStr(), "李四", "及时雨", 32, 15, Race.人族, "50岁前立志结丹").RequestInfo("加个好友", FriendSource.精确查找));

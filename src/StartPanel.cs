@@ -49,7 +49,7 @@ public class StartPanel : MonoBehaviour
 
         for (int n = 0; n < organName.Count; n++)
         {
-            List<string> uL = new List<string>();
+            List<string> urls = new List<string>();
             for (int k = 0; k < organNum[n]; k++)
             {
                 if (n == 1)
@@ -59,14 +59,14 @@ public class StartPanel : MonoBehaviour
                     string temp = (k / 3 + 1).ToString();
                     if (k % 3 == 1) temp += "a";
                     if (k % 3 == 2) temp += "b";
-                    uL.Add("face/male/" + organName[n] + "/male" + organName[n] + temp);
+                    urls.Add("face/male/" + organName[n] + "/male" + organName[n] + temp);
                 }
                 else
                 {
-                    uL.Add("face/male/" + organName[n] + "/male" + organName[n] + (k + 1));
+                    urls.Add("face/male/" + organName[n] + "/male" + organName[n] + (k + 1));
                 }
             }
-            urlList.Add(uL);
+            urlList.Add(urls);
         }
 
         for (int n = 0; n < organArr.Length; n++)
@@ -146,9 +146,9 @@ public class StartPanel : MonoBehaviour
         {
             // Saves the typed name and current face string to the archive before leaving this
             // panel.
-            Archive at = Archive.GetInstance();
-            at.name = transform.Find("ChooseName/InputField").GetComponent<InputField>().text;
-            at.imgStr = TranFaceListToString();
+            Archive archive = Archive.GetInstance();
+            archive.name = transform.Find("ChooseName/InputField").GetComponent<InputField>().text;
+            archive.imgStr = TranFaceListToString();
             mc.ShowRolePhotos();
             gameObject.SetActive(false);
         });
@@ -165,14 +165,14 @@ public class StartPanel : MonoBehaviour
     {
         // Field 1 is skipped and later fields shift down one: "2-0-26-8-…" sets faceList to 2, 26,
         // 8, … Non-numeric fields make Convert.ToInt32 throw.
-        string[] sA = str.Split('-');
-        for (int n = 0; n < sA.Length; n++)
+        string[] fields = str.Split('-');
+        for (int n = 0; n < fields.Length; n++)
         {
             int k = n;
             if (n == 1) continue;
             if (n >= 2) k = n - 1;
-            faceList[k] = System.Convert.ToInt32(sA[n]);
-            int temp = System.Convert.ToInt32(sA[n]);
+            faceList[k] = System.Convert.ToInt32(fields[n]);
+            int temp = System.Convert.ToInt32(fields[n]);
             if (n == 0 && temp == 4)
             {
                 organArr[k].transform.Find("Bg/Image").GetComponent<Image>().sprite = null;
